@@ -18,8 +18,9 @@ namespace ObsaDex.Uploader.Configurator
 
         private Logger() // private constructor
         {
-            // The folder must already exist, because StreamWriter does not create directories.
+            // StreamWriter does not create directories, so the log folder is created here.
             _path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "ObsaDex", "Uploader", "UploaderConfigurator.log");
+            Directory.CreateDirectory(Path.GetDirectoryName(_path));
             _writeToFile = true;
             _writeToConsole = false;
         }

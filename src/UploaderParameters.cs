@@ -75,7 +75,7 @@ namespace ObsaDex.Uploader.Configurator
         {
             // The parameter supplies only the host part. Scheme and path are fixed here.
             var endpoint = @"https://" + _parameterHolder.getValue("endpoint") + "/relay/rest.ashx";
-            var declaration = new XDeclaration("1.0", @"UTF-8", string.Empty);
+            var declaration = new XDeclaration("1.0", @"UTF-8", null);
             var root = new XDocument(declaration, new object[]
             {
                 new XElement("SetEndpoint", new XElement("Sync", "true"), new XElement("Endpoint", endpoint))
