@@ -13,13 +13,15 @@ namespace ObsaDex.Uploader.Configurator
             var method = String.Format("{0}.{1}", GetType().Name, MethodBase.GetCurrentMethod().Name);
             // Reading Status throws InvalidOperationException if the service is not installed.
             // That surfaces as the fail state.
-            var sc = new ServiceController(ServiceName);
-            Logger.GetInstance().Log(String.Format("{0} Target service ({1}) status is {2}.", method, ServiceName, sc.Status));
-			// Only exactly Running passes. Pending or paused states count as not running.
-			if (string.CompareOrdinal(sc.Status.ToString(), "Running") != 0)
-			{
-				return false;
-			}
+            using (var sc = new ServiceController(ServiceName))
+            {
+                Logger.GetInstance().Log(String.Format("{0} Target service ({1}) status is {2}.", method, ServiceName, sc.Status));
+				// Only exactly Running passes. Pending or paused states count as not running.
+				if (string.CompareOrdinal(sc.Status.ToString(), "Running") != 0)
+				{
+					return false;
+				}
+            }
 
 			return true;
 		}
