@@ -57,7 +57,7 @@ namespace ObsaDex.Uploader.Configurator
 
                     // Only one read is taken: at most 10240 bytes, which is 5120 UTF-16 characters
                     // of reply.
-                    var rBytes = new byte[10240];
+                    var rBytes = new byte[PipeRequest.PIPEBUFFERBYTES];
                     var numBytesRead = pipeClient.Read(rBytes, 0, rBytes.Length);
                     if (numBytesRead > 0)
                     {
