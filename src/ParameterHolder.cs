@@ -28,13 +28,13 @@ namespace ObsaDex.Uploader.Configurator
 
         public bool Valid(string[] expected)
         {
-            var methodInfo = String.Format("{0}.{1}", GetType().Name, MethodBase.GetCurrentMethod().Name);
+            var method = String.Format("{0}.{1}", GetType().Name, MethodBase.GetCurrentMethod().Name);
 
             // The worker passes the arguments as an object, so the type is checked here.
             var args = _args as string[];
             if (args == null)
             {
-                Logger.GetInstance().Log($"{methodInfo} Command line parameter is not a string array.");
+                Logger.GetInstance().Log($"{method} Command line parameter is not a string array.");
                 return false;
             }
 
@@ -42,11 +42,11 @@ namespace ObsaDex.Uploader.Configurator
             // Exactly one argument is expected: the whole link as a single string.
             if (count != 1)
             {
-                Logger.GetInstance().Log($"{methodInfo} Incorrect number of command line arguments ({count}), should be 1.");
+                Logger.GetInstance().Log($"{method} Incorrect number of command line arguments ({count}), should be 1.");
                 return false;
             }
 
-            Logger.GetInstance().Log($"{methodInfo} queryString[0] = {args[0]}.");
+            Logger.GetInstance().Log($"{method} queryString[0] = {args[0]}.");
 
             _queryStringParser.set(args[0]);
 
@@ -54,19 +54,19 @@ namespace ObsaDex.Uploader.Configurator
             // Null means the argument could not be parsed as an absolute URI.
             if (_paramsCollection == null)
             {
-                Logger.GetInstance().Log($"{methodInfo} Parameter string is null.");
+                Logger.GetInstance().Log($"{method} Parameter string is null.");
                 return false;
             }
 
-            Logger.GetInstance().Log($"{methodInfo} {_paramsCollection.Count} parameters:");
+            Logger.GetInstance().Log($"{method} {_paramsCollection.Count} parameters:");
             foreach (var key in _paramsCollection.AllKeys)
-                Logger.GetInstance().Log($"{methodInfo}    {key} : {_paramsCollection[key]}");
+                Logger.GetInstance().Log($"{method}    {key} : {_paramsCollection[key]}");
 
             // This is only a lower bound, so extra parameters are accepted. Count is the number of
             // distinct keys.
             if (_paramsCollection.Count < expected.Length)
             {
-                Logger.GetInstance().Log($"{methodInfo} Parameter count ({_paramsCollection.Count}) does not match expected ({expected.Length}).");
+                Logger.GetInstance().Log($"{method} Parameter count ({_paramsCollection.Count}) does not match expected ({expected.Length}).");
                 return false;
             }
 
@@ -74,7 +74,7 @@ namespace ObsaDex.Uploader.Configurator
             // commas, e.g. "a,b", which then fails the Guid check.
             foreach (var s in System.Linq.Enumerable.Where(expected, s => string.IsNullOrWhiteSpace(_paramsCollection[s])))
             {
-                Logger.GetInstance().Log($"{methodInfo} Expected parameter ({s}) not found or does not have a value.");
+                Logger.GetInstance().Log($"{method} Expected parameter ({s}) not found or does not have a value.");
                 return false;
             }
 

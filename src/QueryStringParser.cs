@@ -11,8 +11,8 @@ namespace ObsaDex.Uploader.Configurator
 
         public void set(string arg)
         {
-            var methodInfo = String.Format("{0}.{1}", GetType().Name, MethodBase.GetCurrentMethod().Name);
-            Logger.GetInstance().Log($"{methodInfo} {arg}");
+            var method = String.Format("{0}.{1}", GetType().Name, MethodBase.GetCurrentMethod().Name);
+            Logger.GetInstance().Log($"{method} {arg}");
 
             try
             {
@@ -28,7 +28,7 @@ namespace ObsaDex.Uploader.Configurator
             catch (Exception e)
             {
                 QueryParamsCollection = null;
-                Logger.GetInstance().Log(string.Format("{0} EXCEPTION: {1}", methodInfo, e.Message));
+                Logger.GetInstance().Log(string.Format("{0} EXCEPTION: {1}", method, e.Message));
             }
         }
     }
