@@ -10,7 +10,7 @@ namespace ObsaDex.Uploader.Configurator
 
         protected override void OnStartup(StartupEventArgs e)
         {
-            var methodInfo = System.Reflection.MethodBase.GetCurrentMethod();
+            var methodInfo = MethodBase.GetCurrentMethod();
 
             Logger.GetInstance().Log(methodInfo.Name);
             base.OnStartup(e);
@@ -24,7 +24,7 @@ namespace ObsaDex.Uploader.Configurator
 
         public void ProcessArgs(string[] args, bool firstInstance)
         {
-            var methodInfo = System.Reflection.MethodBase.GetCurrentMethod();
+            var methodInfo = MethodBase.GetCurrentMethod();
             Logger.GetInstance().Log(methodInfo.Name + " firstInstance: " + firstInstance);
 
             // Later instances overwrite this, but the worker reads it only once, when the window

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Specialized;
+using System.Linq;
 using System.Reflection;
-using System.Web;
 
 namespace ObsaDex.Uploader.Configurator
 {
@@ -72,7 +72,7 @@ namespace ObsaDex.Uploader.Configurator
 
             // A missing key yields null and fails here. A repeated key joins its values with
             // commas, e.g. "a,b", which then fails the Guid check.
-            foreach (var s in System.Linq.Enumerable.Where(expected, s => string.IsNullOrWhiteSpace(_paramsCollection[s])))
+            foreach (var s in expected.Where(s => string.IsNullOrWhiteSpace(_paramsCollection[s])))
             {
                 Logger.GetInstance().Log($"{method} Expected parameter ({s}) not found or does not have a value.");
                 return false;

@@ -14,7 +14,7 @@ namespace ObsaDex.Uploader.Configurator
 		[STAThread]
 		public static void Main(string[] args)
 		{
-			var methodInfo = System.Reflection.MethodBase.GetCurrentMethod();
+			var methodInfo = MethodBase.GetCurrentMethod();
 			Logger.GetInstance().Log(methodInfo.Name);
 
 			new SingleInstanceManager().Run(args);
@@ -40,7 +40,7 @@ namespace ObsaDex.Uploader.Configurator
 
 		protected override void OnStartupNextInstance(StartupNextInstanceEventArgs eventArgs)
 		{
-			var methodInfo = System.Reflection.MethodBase.GetCurrentMethod();
+			var methodInfo = MethodBase.GetCurrentMethod();
 			Logger.GetInstance().Log(methodInfo.Name);
 			base.OnStartupNextInstance(eventArgs);
 
