@@ -21,8 +21,7 @@ namespace ObsaDex.Uploader.Configurator
             // 80 + 10240 = 10320 bytes, zero-filled. The method is UTF-16 at offset 0 with 80
             // bytes, so at most 40 characters, e.g. "SetTeamId" takes 18. The payload is ASCII
             // from offset 80 and is limited to 10240 bytes, so non-ASCII characters become '?'.
-            var bufSize = TASKBUFFERBYTES + PIPEBUFFERBYTES;
-            var buffer = new byte[bufSize];
+            var buffer = new byte[TASKBUFFERBYTES + PIPEBUFFERBYTES];
             Array.Copy(Encoding.Unicode.GetBytes(_method), 0,
                 buffer, 0, Encoding.Unicode.GetBytes(_method).Length);
             Array.Copy(Encoding.ASCII.GetBytes(_payload), 0,

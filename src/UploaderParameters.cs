@@ -50,11 +50,10 @@ namespace ObsaDex.Uploader.Configurator
         {
             var method = String.Format("{0}.{1}", GetType().Name, MethodBase.GetCurrentMethod().Name);
 
-            Guid temp;
             var pTeamId = _parameterHolder.getValue("teamId");
             // TryParse accepts several Guid formats. The raw string, not a normalized form, is
             // what gets sent.
-            if (!Guid.TryParse(pTeamId, out temp))
+            if (!Guid.TryParse(pTeamId, out _))
             {
                 Logger.GetInstance().Log(string.Format("{0} teamId parameter ({1}) is not a valid Guid.", method, pTeamId));
                 return false;
@@ -76,10 +75,8 @@ namespace ObsaDex.Uploader.Configurator
             // The parameter supplies only the host part. Scheme and path are fixed here.
             var endpoint = @"https://" + _parameterHolder.getValue("endpoint") + "/relay/rest.ashx";
             var declaration = new XDeclaration("1.0", @"UTF-8", null);
-            var root = new XDocument(declaration, new object[]
-            {
-                new XElement("SetEndpoint", new XElement("Sync", "true"), new XElement("Endpoint", endpoint))
-            });
+            var root = new XDocument(declaration,
+                new XElement("SetEndpoint", new XElement("Sync", "true"), new XElement("Endpoint", endpoint)));
 
             // XDocument.ToString omits the declaration, so it is prepended. The text must stay
             // ASCII for PipeRequest.
@@ -87,8 +84,7 @@ namespace ObsaDex.Uploader.Configurator
             payload.Append(root.ToString(SaveOptions.DisableFormatting));
 
             var task = "SetEndpoint";
-            var request = payload.ToString();
-            return NamedPipeCommunicator.GetInstance().SubmitRequest(task, request);
+            return NamedPipeCommunicator.GetInstance().SubmitRequest(task, payload.ToString());
         }
     }
 }
